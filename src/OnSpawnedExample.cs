@@ -1,0 +1,19 @@
+using UnityEngine;
+using PathologicalGames;
+
+public class OnSpawnedExample : MonoBehaviour
+{
+  //--Messages
+  void OnSpawned(SpawnPool pool)
+  {
+    Debug.Log(string.Format("OnSpawnedExample | OnSpawned running for '{0}' in pool '{1}'.",
+      name, pool.poolName));
+  }
+
+
+  void OnDespawned(SpawnPool pool)
+  {
+    Debug.Log(string.Format("OnSpawnedExample | OnDespawned unning for '{0}' in pool '{1}'.",
+      name, pool.poolName));
+  }
+}
