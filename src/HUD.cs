@@ -133,14 +133,14 @@ public class HUD : MonoBehaviour {
 
         touchMode.SetActive(GameStateManager.controllerType == ControllerType.Touch);
 
-        tiltMode.SetActive(GameStateManager.controllerType == ControllerType.GSensor);
+        tiltMode.SetActive(GameStateManager.controllerType == ControllerType.Tilt);
 
         GameStateManager.onChangeControllerType = () =>
         {
 
             steerGO.SetActive(GameStateManager.controllerType == ControllerType.Touch);
             touchMode.SetActive(GameStateManager.controllerType == ControllerType.Touch);
-            tiltMode.SetActive(GameStateManager.controllerType == ControllerType.GSensor);
+            tiltMode.SetActive(GameStateManager.controllerType == ControllerType.Tilt);
         };
     }
 
@@ -489,6 +489,13 @@ public class HUD : MonoBehaviour {
 
 		_stae = HUDState.Default;
 
+		LorroFenAdManager.Instance.PlayLorroFenVideo(LorroFenSdk.PAGE_FAIL, false, (customVal) => {
+			if (customVal == LorroFenSdkManager.CUSTOM_REVIVE_TYPE) {
+				gameOverPanel.gameObject.SetActive(false);
+				PlayerData.instance.reviveCount++;
+				StartCoroutine(DelayReset());
+			}
+		});
 	}
 
 	[ComBind()]
