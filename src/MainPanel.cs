@@ -74,7 +74,7 @@ public class MainPanel : MonoBehaviour {
         if (showGift == 1)
         {
             giftBtn.GetComponent<Image>().color = Color.white;
-            giftBtn.GetComponentInChildren<Text>().color = Color.white;
+            giftBtn.GetComponentInChildren<Text>(true).color = Color.white;
             // RefreshIcon runs again on every return from the level view. The flag keeps the daily
             // panel from opening by itself more than once per MainPanel instance.
             if (PlayerData.instance.startLevel && !_shownDailyPanel)
@@ -86,7 +86,7 @@ public class MainPanel : MonoBehaviour {
         else if (showGift == 2)
         {
             giftBtn.GetComponent<Image>().color = Color.gray;
-            giftBtn.GetComponentInChildren<Text>().color = Color.gray;
+            giftBtn.GetComponentInChildren<Text>(true).color = Color.gray;
         }
         challengeGo.SetActive(!PlayerData.instance.newBie);
     }
