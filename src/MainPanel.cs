@@ -58,7 +58,7 @@ public class MainPanel : MonoBehaviour {
         DailyPrizeManager.instance.onGetPrize = ()=>
         {
             giftBtn.GetComponent<Image>().color = Color.gray;
-            giftBtn.GetComponentInChildren<Text>().color = Color.gray;
+            giftBtn.GetComponentInChildren<Text>(true).color = Color.gray;
         };
 
         RefreshIcon();
