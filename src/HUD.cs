@@ -501,6 +501,8 @@ public class HUD : MonoBehaviour {
 	[ComBind()]
 	public void OnEnd(){
 
+		_stae = HUDState.Default;
+
 		gameOverPanel.GetComponent<AnimationTools>().Trigger("Hide");
 
         StartCoroutine(ShowSettlement(false));
