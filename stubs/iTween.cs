@@ -1,6 +1,6 @@
-// Stand-in for iTween (Bob Berkebile's tweening script, not served by any registry), written from
-// its callers in src/HUD.cs: MoveTo ("position"), MoveAdd ("x"/"y"/"z" or "amount", world axes),
-// ScaleTo ("scale"), with "time" (default 1 s), "delay", and "oncomplete" sent to
+// Stand-in for iTween (a tweening script not served by any registry), written from
+// its callers in src/HUD.cs: MoveTo ("position"), MoveAdd ("x"/"y"/"z", world axes),
+// ScaleTo ("scale"), with "time" (default 1 s) and "oncomplete" sent to
 // "oncompletetarget" (default: the target) when done; Stop removes a target's tweens. Linear
 // only. Each tween is a component on its target, driven by Time.deltaTime in Update; a new tween
 // replaces a running one of the same kind (move or scale) on that target.
@@ -15,7 +15,7 @@ public class iTween : MonoBehaviour
 
     bool _scale, _add, _started, _done;
     Vector3 _from, _to;
-    float _time, _delay, _elapsed;
+    float _time, _elapsed;
     string _onComplete;
     GameObject _completeTarget;
 
@@ -26,8 +26,7 @@ public class iTween : MonoBehaviour
 
     public static void MoveAdd(GameObject target, Hashtable args)
     {
-        Vector3 amount = args.Contains("amount") ? (Vector3)args["amount"]
-            : new Vector3(Arg(args, "x", 0f), Arg(args, "y", 0f), Arg(args, "z", 0f));
+        Vector3 amount = new Vector3(Arg(args, "x", 0f), Arg(args, "y", 0f), Arg(args, "z", 0f));
         Launch(target, args, false, amount, true);
     }
 
@@ -59,7 +58,6 @@ public class iTween : MonoBehaviour
         t._to = to;
         t._add = add;
         t._time = Arg(args, "time", 1f);
-        t._delay = Arg(args, "delay", 0f);
         t._onComplete = args["oncomplete"] as string;
         t._completeTarget = (args["oncompletetarget"] as GameObject) ?? target;
         _running.Add(t);
@@ -76,11 +74,6 @@ public class iTween : MonoBehaviour
     {
         if (_done)
             return;
-        if (_delay > 0f)
-        {
-            _delay -= Time.deltaTime;
-            return;
-        }
         if (!_started)
         {
             _started = true;

@@ -47,11 +47,6 @@ namespace PathologicalGames
             return Spawn(prefab, pos, rot);
         }
 
-        public Transform Spawn(Transform prefab)
-        {
-            return Spawn(prefab, Vector3.zero, Quaternion.identity);
-        }
-
         public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
         {
             _despawned.RemoveAll(t => t == null);

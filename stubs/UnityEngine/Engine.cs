@@ -12,13 +12,12 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum KeyCode { None, A, Z, Space, Escape }
+    public enum KeyCode { None, A, Z, Escape }
 
     public static class Input
     {
@@ -38,7 +37,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
 
         /// <summary>Values live in memory only, so there is nothing to write.</summary>
@@ -75,8 +73,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class Debug
@@ -91,7 +87,7 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -99,7 +95,8 @@ namespace UnityEngine
 
         public static void Quit() { EngineHost.quitRequested = true; }
 
-        public static void OpenURL(string url) { EngineHost.openedUrls.Add(url); }
+        /// <summary>There is no browser or store here to open.</summary>
+        public static void OpenURL(string url) { }
     }
 
     public static class SleepTimeout
@@ -111,8 +108,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width { get { return 1280; } }
-        public static int height { get { return 720; } }
     }
 
     public class AsyncOperation : YieldInstruction { }

@@ -42,7 +42,6 @@ namespace StandIn
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         /// <summary>Every call the game made to the ad and billing SDK, in order.</summary>
         public static readonly List<SdkCall> sdkCalls = new List<SdkCall>();
-        public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested;
         /// <summary>Exceptions the scripts threw inside the frame loop; Unity logs them and goes on.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
@@ -77,7 +76,6 @@ namespace StandIn
 
         public static void Step(float deltaTime = 0.02f)
         {
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
@@ -142,13 +140,12 @@ namespace StandIn
             s_ActiveScene = string.Empty;
             SceneManager.ClearHandlers();
             PlayerPrefs.DeleteAll();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.time = Time.deltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             platform = RuntimePlatform.LinuxPlayer;
             sdkCalls.Clear();
-            openedUrls.Clear();
             quitRequested = false;
             exceptions.Clear();
         }
@@ -293,15 +290,6 @@ namespace StandIn
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in s_Coroutines.FindAll(c => ReferenceEquals(c.m_Owner, owner)))
-            {
-                c.m_Done = true;
-                s_Coroutines.Remove(c);
-            }
-        }
-
         static void Advance(Coroutine c)
         {
             bool more;
@@ -385,7 +373,7 @@ namespace StandIn
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+            s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.method == method);
         }
 
         /// <summary>Each due invoke fires at most once a frame, on scaled time.</summary>
@@ -535,7 +523,7 @@ namespace StandIn
 
         static GameObject CopyTree(GameObject src, Dictionary<UnityEngine.Object, UnityEngine.Object> map)
         {
-            GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            GameObject go = new GameObject(src.name) { tag = src.tag };
             go.m_ActiveSelf = src.m_ActiveSelf;
             map[src] = go;
             map[src.transform] = go.transform;

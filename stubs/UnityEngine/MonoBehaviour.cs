@@ -23,13 +23,9 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
 
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
     }

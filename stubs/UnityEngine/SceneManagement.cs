@@ -40,8 +40,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { _listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
-
         public void Invoke()
         {
             foreach (UnityAction call in _listeners.ToArray())

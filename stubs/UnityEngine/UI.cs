@@ -44,7 +44,7 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public Color normalColor, highlightedColor, pressedColor, disabledColor;
         public float colorMultiplier, fadeDuration;
 
         public static ColorBlock defaultColorBlock
@@ -56,7 +56,6 @@ namespace UnityEngine.UI
                     normalColor = Color.white,
                     highlightedColor = new Color(0.96f, 0.96f, 0.96f),
                     pressedColor = new Color(0.78f, 0.78f, 0.78f),
-                    selectedColor = new Color(0.96f, 0.96f, 0.96f),
                     disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
                     colorMultiplier = 1f,
                     fadeDuration = 0.1f
@@ -70,9 +69,6 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
-
-        /// <summary>Stands in for the EventSystem's selected object.</summary>
-        public static Selectable currentSelected { get; private set; }
 
         [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] Transition m_Transition = Transition.ColorTint;
@@ -98,7 +94,8 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void Select() { currentSelected = this; }
+        /// <summary>There is no EventSystem here: nothing holds the selection.</summary>
+        public virtual void Select() { }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
