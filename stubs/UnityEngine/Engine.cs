@@ -181,11 +181,7 @@ namespace UnityEngine
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_StartTime;
 
-        public bool isPlaying { get { return IsAlive(); } }
-
         public void Play() { m_Playing = true; m_StartTime = Time.time; }
-
-        public void Stop() { m_Playing = false; }
 
         public bool IsAlive() { return m_Playing && Time.time - m_StartTime < duration; }
     }
