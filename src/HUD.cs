@@ -131,6 +131,8 @@ public class HUD : MonoBehaviour {
 
         gameObject.SetActive(false);
 
+        steerGO.SetActive(GameStateManager.controllerType == ControllerType.Touch);
+
         touchMode.SetActive(GameStateManager.controllerType == ControllerType.Touch);
 
         tiltMode.SetActive(GameStateManager.controllerType == ControllerType.Tilt);
@@ -156,6 +158,11 @@ public class HUD : MonoBehaviour {
         double remainTimeCnt = System.Math.Round(LevelManager.instance.time, 1);
 
         txtSpeed.text = Mathf.CeilToInt(BikeControlEx.instance.speedKmh) + string.Empty;
+
+        if (GameStateManager.controllerType == ControllerType.Tilt)
+        {
+            BikeControlEx.instance.steerAmount = Mathf.Clamp(Input.acceleration.x, -1f, 1f);
+        }
 
         //飞金币
         for (int i = 0; i < _goldTransList.Count; i++)
@@ -377,6 +384,26 @@ public class HUD : MonoBehaviour {
 
             GameStateManager.state = GameState.Finished;
         }
+    }
+
+    [ComBind()]
+    public void OnGas(bool pressed)
+    {
+        BikeControlEx.instance.gasPressed = pressed;
+        BikeControlEx.instance.accel = pressed ? 1f : 0f;
+    }
+
+    [ComBind()]
+    public void OnBrake(bool pressed)
+    {
+        BikeControlEx.instance.brakePressed = pressed;
+        BikeControlEx.instance.accel = pressed ? -1f : 0f;
+    }
+
+    [ComBind()]
+    public void OnSteer(float amount)
+    {
+        BikeControlEx.instance.steerAmount = amount;
     }
 
     [ComBind()]

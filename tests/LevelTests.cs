@@ -153,27 +153,36 @@ public class LevelTests : IDisposable
     }
 
     [Fact]
-    public void TheBikeGainsOnGasLosesOnBrakeAndCoastingAndLeansWithTheSteer()
+    public void TheHudsButtonsAndTheTiltDriveTheBikeWhichCoastsWhenReleased()
     {
-        Play.Level(1);
+        HUD hud = Play.Level(1);
         Bike.moveSpeed = 10;
-        Bike.gasPressed = true;
+        hud.OnGas(true);
         EngineHost.Run(1);
         Assert.Equal(14, Bike.moveSpeed, 2);
-        Bike.gasPressed = false;
-        Bike.brakePressed = true;
+        hud.OnGas(false);
+        hud.OnBrake(true);
         EngineHost.Run(0.5f);
         Assert.Equal(8, Bike.moveSpeed, 2);
-        Bike.brakePressed = false;
+        hud.OnBrake(false);
         EngineHost.Run(1);
         Assert.Equal(6, Bike.moveSpeed, 2);
         EngineHost.Run(1);
         Assert.Equal(5, Bike.moveSpeed, 2);
 
         float x = Bike.posX;
-        Bike.steerAmount = -0.5f;
+        EngineHost.acceleration = new Vector3(1, 0, 0);
+        hud.OnSteer(-0.5f);
         EngineHost.Run(1);
         Assert.Equal(4, Mathf.DeltaAngle(0, Bike.transform.eulerAngles.z), 1);
+        Assert.True(Bike.posX < x - 2);
+
+        hud.OnSteer(0);
+        GameStateManager.controllerType = ControllerType.Tilt;
+        EngineHost.acceleration = new Vector3(-3, 0, 0);
+        x = Bike.posX;
+        EngineHost.Run(0.5f);
+        Assert.Equal(-1, Bike.steerAmount);
         Assert.True(Bike.posX < x - 2);
     }
 
@@ -478,13 +487,19 @@ public class LevelTests : IDisposable
         UINewBie newBie = Play.Find<UINewBie>("Global/Window/NewBie_UI");
         Assert.True(Shown(newBie));
         EngineHost.Press(KeyCode.Escape);
-        Bike.steerAmount = 0.5f;
+        HUD hud = UIManager.instance.hud;
+        hud.OnSteer(0.5f);
         EngineHost.Run(3.1f);
         Assert.Equal(1, Time.timeScale);
         Assert.True(newBie.rightGO.activeSelf);
         Assert.False(newBie.txtTiltGO.activeSelf);
+        hud.OnSteer(0);
+        hud.OnGas(true);
+        EngineHost.Run(3.1f);
+        Assert.True(newBie.leftGO.activeSelf && !newBie.rightGO.activeSelf);
+        hud.OnGas(false);
         Assert.True(PlayerData.instance.newBie);
-        Assert.True(Until(Running, 8.1f));
+        Assert.True(Until(Running, 4.1f));
         Assert.False(PlayerData.instance.newBie);
         Assert.False(newBie.blackMask.activeSelf);
     }

@@ -211,7 +211,7 @@ public class MenuTests
         Assert.True(EngineHost.RunUntil(() => UIManager.instance.hud != null, 1));
         HUD hud = UIManager.instance.hud;
         Assert.True(hud.tiltMode.activeSelf);
-        Assert.False(hud.touchMode.activeSelf);
+        Assert.False(hud.touchMode.activeSelf || hud.steerGO.activeSelf);
         hud.OpenSettingPanel();
         setting.touch.isOn = true;
         setting.OnSelect();

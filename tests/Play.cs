@@ -62,7 +62,7 @@ static class Play
     /// <summary>Holds the gas until the run ends; true when the settlement shows a win.</summary>
     public static bool Ride(float maxSeconds = 120)
     {
-        BikeControlEx.instance.gasPressed = true;
+        UIManager.instance.hud.OnGas(true);
         UISettlement settlement = UIManager.instance.hud.settlement;
         Assert.True(EngineHost.RunUntil(() => settlement.gameObject.activeSelf, maxSeconds));
         return settlement.titleWin.gameObject.activeSelf;

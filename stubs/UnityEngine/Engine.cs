@@ -22,6 +22,7 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return EngineHost.s_KeysDown.Contains(key); }
+        public static Vector3 acceleration { get { return EngineHost.acceleration; } }
     }
 
     public static class PlayerPrefs

@@ -1,8 +1,8 @@
 // The engine stand-in's own host class (not Unity's): what only the program that stands in for the
 // engine calls. It steps frames as Unity runs them (Start before the first Update, then FixedUpdate,
 // Update, coroutines and invokes, LateUpdate, end-of-frame coroutines, destroys and scene loads),
-// registers the scenes and prefabs the editor would hold, presses keys, sets the platform, and
-// shows what the ad and billing SDK stand-in was asked.
+// registers the scenes and prefabs the editor would hold, presses keys, tilts the phone, sets the
+// platform, and shows what the ad and billing SDK stand-in was asked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +40,8 @@ namespace StandIn
 
         /// <summary>What Application.platform answers; Android switches the SDK calls on.</summary>
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        /// <summary>What Input.acceleration answers: the phone's tilt, x to the right.</summary>
+        public static Vector3 acceleration;
         /// <summary>Every call the game made to the ad and billing SDK, in order.</summary>
         public static readonly List<SdkCall> sdkCalls = new List<SdkCall>();
         public static bool quitRequested;
@@ -145,6 +147,7 @@ namespace StandIn
             Time.timeScale = 1;
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             platform = RuntimePlatform.LinuxPlayer;
+            acceleration = Vector3.zero;
             sdkCalls.Clear();
             quitRequested = false;
             exceptions.Clear();
