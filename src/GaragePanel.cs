@@ -78,10 +78,11 @@ public class GaragePanel : MonoBehaviour
     void Refresh(int id)
     {
 
-        _curVehicleCfg = VehicleManager.instance.GetVehicleInfo(id);
+        VehicleCfgInfo cfg = VehicleManager.instance.GetVehicleInfo(id);
 
-        if (_curVehicleCfg != null)
+        if (cfg != null)
         {
+            _curVehicleCfg = cfg;
 
             _curId = id;
 

@@ -10,7 +10,8 @@ public enum HitLocation
 
 /// <summary>
 /// A traffic vehicle driving along z at speed (below 0: oncoming) while the run goes on. It
-/// counts one overtake when the bike passes its front; the pool's OnSpawned rearms it.
+/// counts one overtake when the bike passes the front of one going its way; the pool's OnSpawned
+/// rearms it.
 /// </summary>
 public class VehicleObject : MonoBehaviour
 {
@@ -43,7 +44,7 @@ public class VehicleObject : MonoBehaviour
         transform.position += new Vector3(0, 0, speed * Time.deltaTime);
 
         BikeControlEx bike = BikeControlEx.instance;
-        if (!_passed && bike != null && bike.posZ > posZ + length / 2)
+        if (!_passed && speed > 0 && bike != null && bike.posZ > posZ + length / 2)
         {
             _passed = true;
             LevelManager.instance.OverTake();

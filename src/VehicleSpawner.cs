@@ -5,7 +5,8 @@ using PathologicalGames;
 /// <summary>
 /// Keeps traffic and rows of coins on the road ahead of the bike, and despawns those left behind.
 /// Lanes split the road between its edges at x = ±7.26; the leftmost oncomingLanes carry oncoming
-/// traffic. Every lane keeps one speed, so vehicles in a lane never run into each other.
+/// traffic. Every lane keeps one speed, so vehicles in a lane never run into each other, and none
+/// is spawned onto another.
 /// </summary>
 public class VehicleSpawner : MonoBehaviour
 {
@@ -66,9 +67,14 @@ public class VehicleSpawner : MonoBehaviour
             int lane = Random.Range(0, laneCount);
             Transform prefab = vehiclePrefabs[Random.Range(0, vehiclePrefabs.Length)];
             Quaternion rot = _laneSpeed[lane] < 0 ? Quaternion.Euler(0, 180, 0) : Quaternion.identity;
-            Transform trans = vehiclePool.Spawn(prefab, new Vector3(LaneX(lane), 0, _nextVehicleZ), rot);
-            trans.GetComponent<VehicleObject>().speed = _laneSpeed[lane];
-            _vehicles.Add(trans);
+            // A spot within a vehicle's length of another in its lane is skipped.
+            if (!_vehicles.Exists(v => v.position.x == LaneX(lane)
+                && Mathf.Abs(v.position.z - _nextVehicleZ) < v.GetComponent<VehicleObject>().length))
+            {
+                Transform trans = vehiclePool.Spawn(prefab, new Vector3(LaneX(lane), 0, _nextVehicleZ), rot);
+                trans.GetComponent<VehicleObject>().speed = _laneSpeed[lane];
+                _vehicles.Add(trans);
+            }
             _nextVehicleZ += Random.Range(vehicleGap * 0.5f, vehicleGap * 1.5f);
         }
 

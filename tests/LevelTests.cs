@@ -57,6 +57,11 @@ public class LevelTests : IDisposable
         return c.gameObject.activeSelf;
     }
 
+    static Transform[] Live(Transform pool)
+    {
+        return Enumerable.Range(0, pool.childCount).Select(pool.GetChild).Where(t => Shown(t)).ToArray();
+    }
+
     static HUD Fail(int group)
     {
         HUD hud = Play.Level(group);
@@ -290,26 +295,36 @@ public class LevelTests : IDisposable
         EngineHost.Run(5);
         foreach (Transform pool in new[] { spawner.vehiclePool.transform, spawner.coinPool.transform })
         {
-            Transform[] live = Enumerable.Range(0, pool.childCount).Select(pool.GetChild).Where(t => Shown(t)).ToArray();
+            Transform[] live = Live(pool);
             Assert.Contains(live, t => t.position.z > Bike.posZ + 75);
             Assert.All(live, t => Assert.InRange(t.position.z, Bike.posZ - 21, Bike.posZ + 300));
             Assert.Equal(pool == spawner.coinPool.transform, live.All(t => t.tag == "Coin"));
         }
+
+        // With one lane, the next spot falls on the vehicle kept there, and is skipped.
+        Transform kept = Live(spawner.vehiclePool.transform)[0];
+        spawner.laneCount = 1;
+        spawner.vehicleGap = 1000;
+        At(0, Bike.posZ + 200);
+        kept.position = new Vector3(0, 0, Bike.posZ + 30);
+        EngineHost.Step();
+        Assert.Single(Live(spawner.vehiclePool.transform));
     }
 
     [Fact]
-    public void EachVehiclePassedCountsAnOvertakeAndTheFifthPassesTheLevel()
+    public void EachVehicleGoingTheBikesWayPassedCountsAnOvertakeAndTheFifthPassesTheLevel()
     {
         HUD hud = Play.Level(5);
         for (int i = 1; i <= 4; i++)
         {
-            Car(1.5f, Bike.posZ + i - 2, 0);
+            Car(1.5f, Bike.posZ + i - 2, 1);
+            Car(-5f, Bike.posZ + i, -5);
         }
         Speed(30);
         EngineHost.Run(0.5f);
         Assert.Equal("1", hud.txtExtra.text);
         Assert.True(Running());
-        Car(1.5f, Bike.posZ - 1, 0);
+        Car(1.5f, Bike.posZ - 1, 1);
         Assert.True(Until(() => Shown(hud.settlement), 0.3f));
         Assert.Equal(250, PlayerData.instance.gold);
     }

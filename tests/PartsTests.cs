@@ -41,6 +41,8 @@ public class PartsTests
         g.OnNext();
         Assert.Equal("5000", g.txtPrice.text);
         Assert.Same(g.uiSlider.pointSprites[0], g.uiSlider.imgPoints[2].sprite);
+        g.OnBuy();
+        Assert.True(g.TipPanel.activeSelf);
         g.OnPrev();
         g.OnBuy();
         Assert.NotNull(PlayerData.instance.GetBoughtVehicle(2));
