@@ -67,11 +67,12 @@ public class VehicleSpawner : MonoBehaviour
             int lane = Random.Range(0, laneCount);
             Transform prefab = vehiclePrefabs[Random.Range(0, vehiclePrefabs.Length)];
             Quaternion rot = _laneSpeed[lane] < 0 ? Quaternion.Euler(0, 180, 0) : Quaternion.identity;
+            float x = LaneX(lane);
             // A spot within a vehicle's length of another in its lane is skipped.
-            if (!_vehicles.Exists(v => v.position.x == LaneX(lane)
+            if (!_vehicles.Exists(v => v.position.x == x
                 && Mathf.Abs(v.position.z - _nextVehicleZ) < v.GetComponent<VehicleObject>().length))
             {
-                Transform trans = vehiclePool.Spawn(prefab, new Vector3(LaneX(lane), 0, _nextVehicleZ), rot);
+                Transform trans = vehiclePool.Spawn(prefab, new Vector3(x, 0, _nextVehicleZ), rot);
                 trans.GetComponent<VehicleObject>().speed = _laneSpeed[lane];
                 _vehicles.Add(trans);
             }
