@@ -242,6 +242,7 @@ public class LorroFenSdkManager
 					if (Time.time - _mapIntesectTime[customVal] > 120)
 					{
 						_onIntersectCallback = onClosed;
+						_lorrofenSuccCallback = onClosed;
 						_mapIntesectTime[customVal] = Time.time;
 						_curLorroFenSdk.ShowInterstitial(pageType, adtype, customVal);
 					}
@@ -258,6 +259,7 @@ public class LorroFenSdkManager
 					if (Time.time - _mapIntesectTime[customVal] > 90)
 					{
 						_onIntersectCallback = onClosed;
+						_lorrofenSuccCallback = onClosed;
 						_mapIntesectTime[customVal] = Time.time;
 						_curLorroFenSdk.ShowInterstitial(pageType, adtype, customVal);
 					}
@@ -273,10 +275,18 @@ public class LorroFenSdkManager
 			else
 			{
 				_onIntersectCallback = onClosed;
+				_lorrofenSuccCallback = onClosed;
 				_mapIntesectTime[customVal] = Time.time;
 				_curLorroFenSdk.ShowInterstitial(pageType, adtype, customVal);	
 			}
         }
+		else
+		{
+			if (onClosed != null)
+			{
+				onClosed(customVal);
+			}
+		}
 	}
     #endregion
 }

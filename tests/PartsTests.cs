@@ -128,7 +128,7 @@ public class PartsTests
     [InlineData(0, 100, true)]
     [InlineData(150, 100, false)]
     [InlineData(250, 121, true)]
-    public void InterstitialRepeatsOnlyAfter90sOr120sOnce240sPassedSinceStart(float wait, float gap, bool shows)
+    public void InterstitialRepeatsOnlyAfter90sOr120sOnce240sPassedSinceStartAndItsCloseIsAlwaysCalled(float wait, float gap, bool shows)
     {
         Play.Fresh();
         EngineHost.platform = RuntimePlatform.Android;
@@ -136,6 +136,8 @@ public class PartsTests
         LorroFenSdkManager sdk = LorroFenSdkManager.Instance;
         EngineHost.Run(wait, 0.5f);
         var closed = new List<int>();
+        var reward = new List<int>();
+        sdk.ShowLorroFenVideo("free", false, reward.Add);
         for (int i = 0; i < 3; i++)
         {
             EngineHost.sdkCalls.Clear();
@@ -144,6 +146,10 @@ public class PartsTests
             EngineHost.Run(gap, 0.5f);
         }
         Assert.Equal(shows ? new int[0] : new[] { 4 }, closed);
+        Play.Find<LorroFenSdkCallback>("Global").InterstitialPlayedCallback("4");
+        sdk.ShowInterstitial(true, "pause", 3, 5, closed.Add);
+        Assert.Equal(shows ? new[] { 4, 5 } : new[] { 4, 4, 5 }, closed);
+        Assert.Empty(reward);
     }
 
     [Fact]
