@@ -51,6 +51,11 @@ public class GaragePanel : MonoBehaviour
         PlayerData.instance.onChangeGold = RefreshGold;
     }
 
+    void OnDestroy()
+    {
+        PlayerData.instance.onChangeGold = null;
+    }
+
     void IsCanShowFreeGoldBtn()
     {
         if (LorroFenAdManager.Instance.CanShowSwich("incentive_ad"))

@@ -91,6 +91,10 @@ public class LevelNode : MonoBehaviour
     {
         // Plays the click sound from Canvas/MainPanel before loading.
         GameObject.Find("Canvas/MainPanel").GetComponent<AudioSource>().Play();
+        if (_levelInfo == null)
+        {
+            return;
+        }
 
         if (specailLevelGroup == 1001)
         {

@@ -27,10 +27,12 @@ public class UIDailyPanel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             PlayerPrefs.DeleteAll();
         }
+#endif
     }
 
     public void OnClose()

@@ -105,7 +105,7 @@ public class UINewBie : MonoBehaviour {
                 _detectTiltTime += Time.deltaTime;
             }
             // Step 3 matches no branch, so after onEnd the timers keep running but nothing changes
-            // unless Z sets step 1 again.
+            // unless Z sets step 1 again in the editor.
             if (_detectTiltTime >= 3 || _runTime >= 4)
             {
                 _step = 3;
@@ -121,6 +121,7 @@ public class UINewBie : MonoBehaviour {
             }
         }
         
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.Z))
         {
             _step = 1;
@@ -129,6 +130,7 @@ public class UINewBie : MonoBehaviour {
             txtTiltGO.SetActive(false);
             imageTiltGO.SetActive(false);
         }
+#endif
             
     }
     public void OnClickForward()

@@ -24,8 +24,8 @@ public class UISetting : MonoBehaviour
 		operationIcon.sprite = operationTypeSprites[(int)GameStateManager.controllerType];
 		// Labels change only for CN or EN; any other _type leaves the text as authored.
 		if (_type == LaunguageType.CN) {
-			txtSound.text = GameStateManager.enableSound?"关":"开";
-			txtMusic.text = GameStateManager.enableMusic?"关":"开";
+			txtSound.text = GameStateManager.enableSound?"开":"关";
+			txtMusic.text = GameStateManager.enableMusic?"开":"关";
 		} else if (_type == LaunguageType.EN) 
 		{
 			txtSound.text = GameStateManager.enableSound?"ON":"OFF";
@@ -34,11 +34,12 @@ public class UISetting : MonoBehaviour
 
         if (GameStateManager.controllerType == ControllerType.Touch)
         {
-            touch.Select();
+            touch.isOn = true;
         }
         else
         {
-            gravity.Select();
+            gravity.isOn = true;
+            touch.isOn = false;
         }
         // The argument is only logged; the type is read from touch.isOn, so this just syncs the
         // preview to the current toggle.
@@ -79,7 +80,7 @@ public class UISetting : MonoBehaviour
 		GameStateManager.enableSound = !GameStateManager.enableSound;
 		if (_type == LaunguageType.CN) 
 		{
-			txtSound.text = GameStateManager.enableSound?"关":"开";
+			txtSound.text = GameStateManager.enableSound?"开":"关";
 		} else if (_type == LaunguageType.EN) 
 		{
 			txtSound.text = GameStateManager.enableSound?"ON":"OFF";
@@ -91,7 +92,7 @@ public class UISetting : MonoBehaviour
 		GameStateManager.enableMusic = !GameStateManager.enableMusic;
 		if(_type == LaunguageType.CN)
 		{
-			txtMusic.text = GameStateManager.enableMusic?"关":"开";
+			txtMusic.text = GameStateManager.enableMusic?"开":"关";
 		}else if(_type == LaunguageType.EN)
 		{
 			txtMusic.text = GameStateManager.enableMusic?"ON":"OFF";

@@ -118,6 +118,7 @@ public class MenuTests
     [InlineData("Levels/Level2", false, 2, "Coast_Noon")]
     [InlineData("challengeGo/Level1001", false, 1001, "Coast_Night")]
     [InlineData("newBieLevel/Level-1", true, 1, "Coast_Noon")]
+    [InlineData("newBieLevel/Level-1", false, 0, "Entry")]
     public void LevelNodesMarkCurrentAndLockedGroupsAndAClickLoadsTheLevel(string path, bool newBie, int id, string scene)
     {
         MainPanel main = Launch(() =>
@@ -135,7 +136,7 @@ public class MenuTests
         Assert.True(node.btn.interactable);
         node.btn.onClick.Invoke();
         EngineHost.Step();
-        Assert.Equal(id, LevelManager.instance.curLevel.id);
+        Assert.Equal(id, LevelManager.instance.curLevel?.id ?? 0);
         Assert.Equal(scene, SceneManager.GetActiveScene().name);
         UICommonWnd wnd = UIManager.instance.commonWnd;
         Assert.Equal(id == 1001, wnd.gameObject.activeSelf && wnd.txtContent.text == Language.instance.GetText(57));
@@ -162,7 +163,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void DailyPanelPaysTodaysPrizeOnceShowsTheDaysAndCloses()
+    public void DailyPanelPaysTodaysPrizeOnceShowsTheDaysClosesAndKeyAErasesNothing()
     {
         MainPanel main = Launch(() =>
         {
@@ -187,6 +188,8 @@ public class MenuTests
         Assert.Equal(Color.gray, main.giftBtn.GetComponentInChildren<Text>().color);
         main.OpenDailyPanel();
         EngineHost.Step();
+        EngineHost.Press(KeyCode.A);
+        EngineHost.Step();
         Assert.Equal("0022222", Days(main));
         Assert.Equal(150, PlayerData.instance.gold);
     }
@@ -194,12 +197,16 @@ public class MenuTests
     [Fact]
     public void SettingsToggleSoundAndMusicAndTheHudFollowsTheControl()
     {
-        Play.Entry().OpenSettingWnd();
+        MainPanel main = Play.Entry();
+        GameStateManager.controllerType = ControllerType.Tilt;
+        main.OpenSettingWnd();
         EngineHost.Step();
         UISetting setting = UIManager.instance.settingWindow.GetComponent<UISetting>();
+        Assert.Equal(ControllerType.Tilt, GameStateManager.controllerType);
+        Assert.Equal("开", setting.txtSound.text);
         setting.OnToggleSound();
         Assert.False(GameStateManager.enableSound);
-        Assert.Equal("开", setting.txtSound.text);
+        Assert.Equal("关", setting.txtSound.text);
         setting.OnToggleMusic();
         Assert.False(MusicManager.instance.bgMusic.isPlaying);
         setting.OnToggleMusic();
