@@ -255,7 +255,7 @@ public class BikeControlEx : MonoBehaviour
 		{
             // Lean grows with speed and handling. At moveSpeed 15 and _handing 500 it is 10 + 0 +
             // 1 = 11 degrees per unit of steerAmount.
-            var moveAngle = ( 10 + (moveSpeed - 15)*0.1f + _handing * 0.002f) * steerAmount * 1f;
+            var moveAngle = ( 10 + (moveSpeed - 15)*0.1f + _handing * 0.002f) * steerAmount;
 		    motorRotation = Mathf.Lerp(motorRotation, moveAngle, motorRotationDamping*Time.deltaTime);
             // Sideways motion follows the eased lean, not steerAmount directly, so it lags the
             // input.
@@ -280,8 +280,8 @@ public class BikeControlEx : MonoBehaviour
     private void CalcRotation()
     {
         steer2 = Mathf.LerpAngle(steer2, _steer * -maxSteerAngle, Time.deltaTime * 10);
-        flipRotate = base.transform.eulerAngles.z > 90 && base.transform.eulerAngles.z < 270 ? 180 : 0;
-        motorRotation = Mathf.LerpAngle(motorRotation, steer2 * maxTurn * 1, Time.deltaTime * 5);
+        flipRotate = transform.eulerAngles.z > 90 && transform.eulerAngles.z < 270 ? 180 : 0;
+        motorRotation = Mathf.LerpAngle(motorRotation, steer2 * maxTurn, Time.deltaTime * 5);
 
         if (_hasHitVehicle)
         {
@@ -293,7 +293,7 @@ public class BikeControlEx : MonoBehaviour
 
         }
         
-        Quaternion mainRot = Quaternion.Euler(0, 0, flipRotate - base.transform.eulerAngles.z + motorRotation);
+        Quaternion mainRot = Quaternion.Euler(0, 0, flipRotate - transform.eulerAngles.z + motorRotation);
         bikeSteer.localRotation = _steerRotation * Quaternion.Euler(0, -motorRotation, 0);
         mainBody.localRotation = mainRot;
 
@@ -331,15 +331,15 @@ public class BikeControlEx : MonoBehaviour
         }
         else
         {
-            VehicleObject @vehicle = other.GetComponent<VehicleObject>();
-            if(@vehicle != null)
+            VehicleObject vehicle = other.GetComponent<VehicleObject>();
+            if(vehicle != null)
             {
                 // Vehicles with negative speed crash the bike at any speed; others only cause a
                 // light hit.
-                if(@vehicle.speed < 0) 
+                if(vehicle.speed < 0) 
                     Crash();
                 else
-                    HitVechileSlowly(@vehicle,40);
+                    HitVechileSlowly(vehicle,40);
             }
         }
     }
@@ -362,26 +362,26 @@ public class BikeControlEx : MonoBehaviour
     /// Stops the bike and moves it just outside the vehicle: 0.7 behind its rear, or 0.2 past the
     /// side the bike's centre is on.
     /// </summary>
-    private void HitVechileSlowly( VehicleObject @vehicle, float speedDecrease )
+    private void HitVechileSlowly( VehicleObject vehicle, float speedDecrease )
     {
         _cameraShaker.CrashWithSpeed(speedKmh);
         moveSpeed = 0;
         Debug.Log("moveSpeed:" + moveSpeed);
         _hasHitVehicle = true;
         // Rear edge is posZ - length/2. A vehicle at z 100 with length 4 puts the bike at 97.3.
-        if (position.z < @vehicle.posZ - @vehicle.length/2)
+        if (position.z < vehicle.posZ - vehicle.length/2)
         {
-            _trans.position = new Vector3(posX, transform.position.y, @vehicle.posZ - @vehicle.length / 2-0.7f);
+            _trans.position = new Vector3(posX, transform.position.y, vehicle.posZ - vehicle.length / 2-0.7f);
             _vehicleHitLocation = HitLocation.Back;
         }
-        else if(posX > @vehicle.posX)
+        else if(posX > vehicle.posX)
         {
-            _trans.position = new Vector3(@vehicle.posX + @vehicle.halfWidth+0.2f, transform.position.y, posZ);
+            _trans.position = new Vector3(vehicle.posX + vehicle.halfWidth+0.2f, transform.position.y, posZ);
             _vehicleHitLocation = HitLocation.Right;
         }
-        else if(posX < (@vehicle.posX + @vehicle.halfWidth))
+        else if(posX < (vehicle.posX + vehicle.halfWidth))
         {
-            _trans.position = new Vector3(@vehicle.posX - @vehicle.halfWidth - 0.2f, transform.position.y, posZ);
+            _trans.position = new Vector3(vehicle.posX - vehicle.halfWidth - 0.2f, transform.position.y, posZ);
             _vehicleHitLocation = HitLocation.Left;
         }
 

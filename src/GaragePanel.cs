@@ -246,7 +246,7 @@ public class GaragePanel : MonoBehaviour
     {
         // Only valid after an owned vehicle was refreshed, since _curVehicle is set only in that
         // branch.
-        int curAttrLevel = (int)_curVehicle.attrLevel[(int)attr];
+        int curAttrLevel = _curVehicle.attrLevel[(int)attr];
 
         // Looks up the cost table for the next level of this attribute; null means no further
         // level exists.
@@ -299,7 +299,7 @@ public class GaragePanel : MonoBehaviour
         // Each level adds a tenth of the start-to-max gap, using integer division. Example: start
         // 40, max 95, level 3 gives 40 + 55/10*3 = 40 + 5*3 = 55, so level 10 lands at 90, not 95.
         _curVehicle.attr[attrIndex] = _curVehicleCfg.startAttr[attrIndex] +
-            (_curVehicleCfg.maxAttr[attrIndex] - _curVehicleCfg.startAttr[attrIndex]) / 10 * (int)_curVehicle.attrLevel[attrIndex];
+            (_curVehicleCfg.maxAttr[attrIndex] - _curVehicleCfg.startAttr[attrIndex]) / 10 * _curVehicle.attrLevel[attrIndex];
 
 
         PlayerData.instance.Save();

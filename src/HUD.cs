@@ -97,7 +97,7 @@ public class HUD : MonoBehaviour {
 
     private float _nativePosY = -1000f;
     
-    public PathologicalGames.SpawnPool spawnPool;
+    public SpawnPool spawnPool;
 
     public GameObject touchMode;
 
@@ -667,7 +667,7 @@ public class HUD : MonoBehaviour {
 
                 Transform trans = windGo.transform.GetChild(index);
 
-                trans.gameObject.SetActive(UnityEngine.Random.Range(0, 2) == 1 ? true : false);
+                trans.gameObject.SetActive(UnityEngine.Random.Range(0, 2) == 1);
             }
         }
 

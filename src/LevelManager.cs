@@ -621,7 +621,7 @@ public class LevelManager : MonoBehaviour
     public void OverTake()
     {
         _overTake++;
-        UnityEngine.Debug.Log("overtake:" + _overTake);
+        Debug.Log("overtake:" + _overTake);
     }
 
     public void LoadLevel(LevelInfo level)
@@ -713,7 +713,7 @@ public class LevelManager : MonoBehaviour
     /// ObscuredInt keeps the value encrypted in memory and converts to int implicitly. Reset to 0
     /// in OnEnterLevel.
     /// </summary>
-    CodeStage.AntiCheat.ObscuredTypes.ObscuredInt _gold = 0;
+    ObscuredInt _gold = 0;
     public int goldCollection
     {
         get

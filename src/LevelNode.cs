@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 /// <summary>
 /// specailLevelGroup picks the mode. 0 is a regular grid node set up by Init; above 0 binds to that
@@ -45,7 +44,6 @@ public class LevelNode : MonoBehaviour
         }
 
     }
-    static Action cn;
     public void Init(int index, LevelInfo levelInfo)
     {
         // Null levels and groups of 0 or below leave the node unchanged. The player's current

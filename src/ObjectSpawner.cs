@@ -8,7 +8,7 @@ public class ObjectSpawner : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // prob is out of 10000. Range returns 0 to 9999, so 3000 gives 30%.
-        if (prob > UnityEngine.Random.Range(0, 10000))
+        if (prob > Random.Range(0, 10000))
         {
             this.gameObject.SetActive(true);
         }

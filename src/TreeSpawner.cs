@@ -113,7 +113,7 @@ public class TreeSpawner : MonoBehaviour {
 			return null;
 		}
 
-		Transform trans = (Transform)Instantiate (prefab);
+		Transform trans = Instantiate (prefab);
 
 		trans.parent = this.transform;
 
