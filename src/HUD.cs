@@ -124,7 +124,7 @@ public class HUD : MonoBehaviour {
     void Start()
     {
 
-        LorroFenAdManager.Instance.ShowBanner(48, "main");
+        LorroFenAdManager.Instance.ShowBanner(LorroFenSdk.TOP, "main");
 
 
         UIManager.instance.hud = this;

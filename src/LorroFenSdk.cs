@@ -201,7 +201,7 @@ public class LorroFenSdk : ILorroFenSdk
 	//anchor  48上 80下
     public virtual void ShowBanner(int anchor, string pageType)
     {
-        ADEvent(AdType_BANNER, pageType, 4);
+        ADEvent(AdType_BANNER, pageType, AD_SHOW);
         CallMethod("ShowBanner", anchor, pageType);
     }
    

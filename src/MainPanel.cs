@@ -24,7 +24,7 @@ public class MainPanel : MonoBehaviour {
     // Use this for initialization
     void Start () {
         
-        LorroFenAdManager.Instance.ShowBanner(48, "main");
+        LorroFenAdManager.Instance.ShowBanner(LorroFenSdk.TOP, "main");
         Debug.Log("主界面展示banner");
         if (GameStateManager.enableMusic)
         {
@@ -142,7 +142,7 @@ public class MainPanel : MonoBehaviour {
     [ComBind]
     public void OpenGarage()
     {
-        LorroFenAdManager.Instance.ShowBanner(48, "main");
+        LorroFenAdManager.Instance.ShowBanner(LorroFenSdk.TOP, "main");
         Debug.Log("车库展示banner");
         SceneManager.LoadScene("Garage");
     }
@@ -170,7 +170,7 @@ public class MainPanel : MonoBehaviour {
     public void HideBanner()
     {
         Debug.Log("返回主界面展示banner");
-        LorroFenAdManager.Instance.ShowBanner(48, "main");
+        LorroFenAdManager.Instance.ShowBanner(LorroFenSdk.TOP, "main");
         RefreshIcon();
     }
 
@@ -184,7 +184,7 @@ public class MainPanel : MonoBehaviour {
         // Gift and challenge buttons stay hidden while the level list is open. RefreshIcon, called
         // from HideBanner or Escape, restores them.
         gameObject.GetComponent<AnimationTools>().Trigger("ShowLevel");
-        LorroFenAdManager.Instance.ShowBanner(48, "home");
+        LorroFenAdManager.Instance.ShowBanner(LorroFenSdk.TOP, "home");
         Debug.Log("选择关卡展示banner");
         giftBtn.SetActive(false);
         challengeGo.SetActive(false);
