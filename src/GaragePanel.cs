@@ -44,7 +44,7 @@ public class GaragePanel : MonoBehaviour
 
     void Start()
     {
-        IsCanShowFreeGoldBtn();
+        RefreshFreeGoldBtn();
         Refresh(_curId);
         RefreshGold(PlayerData.instance.gold);
 
@@ -56,7 +56,7 @@ public class GaragePanel : MonoBehaviour
         PlayerData.instance.onChangeGold = null;
     }
 
-    void IsCanShowFreeGoldBtn()
+    void RefreshFreeGoldBtn()
     {
         if (LorroFenAdManager.Instance.CanShowSwich("incentive_ad"))
         {

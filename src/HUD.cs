@@ -21,7 +21,7 @@ public class HUD : MonoBehaviour {
 
 	}
 
-	HUDState _stae;
+	HUDState _state;
 
     public Text txtSpeed;
     public Text txtTime;
@@ -191,7 +191,7 @@ public class HUD : MonoBehaviour {
             
         }
 
-		if (_stae == HUDState.ReviveTick) {
+		if (_state == HUDState.ReviveTick) {
 
 			float t = Time.time - this._reviveStartTick;
 
@@ -199,15 +199,15 @@ public class HUD : MonoBehaviour {
 				reciprocalBar.rectTransform.sizeDelta = Vector2.Lerp (new Vector2(558f, 11f), new Vector2(0f, 11f), t / 5f);
 			} else if (t > 8f) {
 
-				_stae = HUDState.ShowSettlement;
+				_state = HUDState.ShowSettlement;
 
 			}
 
-		} else if (_stae == HUDState.ShowSettlement) {
+		} else if (_state == HUDState.ShowSettlement) {
 
 			OnEnd ();
 
-			_stae = HUDState.Default;
+			_state = HUDState.Default;
             
 		}
     }
@@ -501,7 +501,7 @@ public class HUD : MonoBehaviour {
 
 		_reviveStartTick = Time.time;
 
-		_stae = HUDState.ReviveTick;
+		_state = HUDState.ReviveTick;
 
     }
 
@@ -510,11 +510,11 @@ public class HUD : MonoBehaviour {
 	[ComBind()]
 	public void OnPlayVideo () {
 
-		if (_stae == HUDState.ShowSettlement) {
+		if (_state == HUDState.ShowSettlement) {
 			return;
 		}
 
-		_stae = HUDState.Default;
+		_state = HUDState.Default;
 
 		LorroFenAdManager.Instance.PlayLorroFenVideo(LorroFenSdk.PAGE_FAIL, false, (customVal) => {
 			if (customVal == LorroFenSdkManager.CUSTOM_REVIVE_TYPE) {
@@ -528,7 +528,7 @@ public class HUD : MonoBehaviour {
 	[ComBind()]
 	public void OnEnd(){
 
-		_stae = HUDState.Default;
+		_state = HUDState.Default;
 
 		gameOverPanel.GetComponent<AnimationTools>().Trigger("Hide");
 

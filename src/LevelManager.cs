@@ -56,10 +56,10 @@ public class LevelManager : MonoBehaviour
     /// Every loaded scene other than entry or garage (compared case-insensitively) is treated as a
     /// level and builds the vehicle, camera, HUD and vehicle manager.
     /// </summary>
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        Debug.Log("levelName:" + arg0.name);
-        string levelName = arg0.name.ToLower();
+        Debug.Log("levelName:" + scene.name);
+        string levelName = scene.name.ToLower();
         if (levelName.Equals("entry") || levelName.Equals("garage"))
         {
             return;
@@ -677,32 +677,32 @@ public class LevelManager : MonoBehaviour
     /// <param name="number"></param>
     public void ShowCountDown(int number)
     {
-        GameObject callDownGo = GameObject.Find("Global/Window/CountDown");
-        if (callDownGo != null)
+        GameObject countDownGo = GameObject.Find("Global/Window/CountDown");
+        if (countDownGo != null)
         {
-            UnityEngine.UI.Image callDownImg = callDownGo.GetComponent<UnityEngine.UI.Image>();
-            if (callDownImg != null)
+            UnityEngine.UI.Image countDownImg = countDownGo.GetComponent<UnityEngine.UI.Image>();
+            if (countDownImg != null)
             {
                 // Index 0, the start signal, is drawn twice as wide and in green; negative numbers
                 // hide the image.
                 if (number >= 0)
                 {
-                    callDownImg.gameObject.SetActive(true);
-                    callDownImg.sprite = UIManager.instance.hud.countDownSprites[number];
+                    countDownImg.gameObject.SetActive(true);
+                    countDownImg.sprite = UIManager.instance.hud.countDownSprites[number];
                     if (number == 0)
                     {
-                        callDownImg.rectTransform.sizeDelta = new Vector2(164,99);
-                        callDownImg.color = Color.green;
+                        countDownImg.rectTransform.sizeDelta = new Vector2(164,99);
+                        countDownImg.color = Color.green;
                     }
                     else
                     {
-                        callDownImg.rectTransform.sizeDelta = new Vector2(82, 99);
-                        callDownImg.color = Color.white;
+                        countDownImg.rectTransform.sizeDelta = new Vector2(82, 99);
+                        countDownImg.color = Color.white;
                     }
                 }
                 else
                 {
-                    callDownImg.gameObject.SetActive(false);
+                    countDownImg.gameObject.SetActive(false);
                 }
             }
         }

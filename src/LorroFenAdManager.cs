@@ -2,23 +2,23 @@ using UnityEngine;
 using System;
 public class LorroFenAdManager : MonoBehaviour
 {
-    private static LorroFenAdManager _instace;
+    private static LorroFenAdManager _instance;
     private static readonly object _lock = new object();
 
     public static LorroFenAdManager Instance
     {
         get
         {
-            if (_instace == null)
+            if (_instance == null)
             {
                 lock (_lock)
                 {
                     GameObject go = new GameObject("(SingleTon)" + typeof(LorroFenAdManager).Name);
-                    _instace = go.AddComponent<LorroFenAdManager>();
+                    _instance = go.AddComponent<LorroFenAdManager>();
                     DontDestroyOnLoad(go);
                 }
             }
-            return _instace;
+            return _instance;
         }
     }
 

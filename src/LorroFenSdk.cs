@@ -64,7 +64,7 @@ public class LorroFenSdk : ILorroFenSdk
     //客服邮箱
     public const string EMAIL = "service@mail.example";
 
-    public void CallMethod(string name, params object[] agrus)
+    public void CallMethod(string name, params object[] args)
 	{
 		if (!LorroFenSdkManager.ENABLE)   //没有标记开启不执行
 		{
@@ -77,17 +77,17 @@ public class LorroFenSdk : ILorroFenSdk
 				Debug.LogError("android java object is null, current platform : " + Application.platform);
 				return;
 			}
-			if (agrus.Length != 0)
+			if (args.Length != 0)
 			{
-				_aJavaObject.Call(name, agrus);
+				_aJavaObject.Call(name, args);
 			} else {
 				_aJavaObject.Call(name);
 			}
-			Debug.Log("Call java method : " + name + " , agrus : " + agrus);
+			Debug.Log("Call java method : " + name + " , args : " + args);
 		}
 	}
 
-	public T CallMethod<T>(string name, params object[] agrus)
+	public T CallMethod<T>(string name, params object[] args)
 	{
         if (!LorroFenSdkManager.ENABLE)   //没有标记开启不执行
         {
@@ -101,8 +101,8 @@ public class LorroFenSdk : ILorroFenSdk
 				Debug.LogError("android java object is null, current platform : " + Application.platform);
 				return default(T);
 			}
-			Debug.Log("Call java method : " + name + " , agrus : " + agrus);
-			return _aJavaObject.Call<T>(name, agrus);
+			Debug.Log("Call java method : " + name + " , args : " + args);
+			return _aJavaObject.Call<T>(name, args);
 		}
 		return default(T);
 	}

@@ -3,7 +3,7 @@ using System;
 
 public class LorroFenSdkCallback : MonoBehaviour
 {
-    private int _cus;
+    private int _customVal;
     public void OnApplicationFocus(bool focus)
     {
         if (focus == true)
@@ -20,7 +20,7 @@ public class LorroFenSdkCallback : MonoBehaviour
 
         if (vs.Length == 2 && vs[0].Equals("succ"))
         {
-            _cus = int.Parse(vs[1].Trim());
+            _customVal = int.Parse(vs[1].Trim());
             LorroFenSdkManager.Instance.InvokeVideoSuccCallback(int.Parse(vs[1].Trim()),1);
 
 
@@ -36,7 +36,7 @@ public class LorroFenSdkCallback : MonoBehaviour
     public void InterstitialPlayedCallback(string strCustomVal)
     {
         Debug.Log("zeus----------InterstitialPlayedCallback");
-        _cus = int.Parse(strCustomVal.Trim());
+        _customVal = int.Parse(strCustomVal.Trim());
         LorroFenSdkManager.Instance.InvokeVideoSuccCallback(int.Parse(strCustomVal.Trim()),2);
     }
 
@@ -51,15 +51,15 @@ public class LorroFenSdkCallback : MonoBehaviour
     //兑换成功
     public void UseRedemptionCodeCallbackSucc(string data)
     {
-        _cus = int.Parse(data.Trim());
-        LorroFenSdkManager.Instance.InvokeUseRedemptionCodeSucc(_cus);
+        _customVal = int.Parse(data.Trim());
+        LorroFenSdkManager.Instance.InvokeUseRedemptionCodeSucc(_customVal);
     }
 
     //兑换失败
     public void UseRedemptionCodeCallbackFail(string data)
     {
-        _cus = int.Parse(data.Trim());
-        LorroFenSdkManager.Instance.InvokeUseRedemptionCodeFail(_cus);
+        _customVal = int.Parse(data.Trim());
+        LorroFenSdkManager.Instance.InvokeUseRedemptionCodeFail(_customVal);
     }
 
     //内购回调
@@ -69,8 +69,8 @@ public class LorroFenSdkCallback : MonoBehaviour
 
         if (vs.Length == 2 &&vs[0].Equals("succ"))
         {
-            _cus = int.Parse(vs[1].Trim());
-            LorroFenSdkManager.Instance.InvokePayCallback(_cus);            
+            _customVal = int.Parse(vs[1].Trim());
+            LorroFenSdkManager.Instance.InvokePayCallback(_customVal);            
         }
         else
         {
@@ -84,8 +84,8 @@ public class LorroFenSdkCallback : MonoBehaviour
         string[] vs = result.Split('_');
         if (vs.Length == 2 && vs[0].Equals("succ"))
         {
-            _cus = int.Parse(vs[1].Trim());
-            LorroFenSdkManager.Instance.InvokeCheckPayCallback(_cus);
+            _customVal = int.Parse(vs[1].Trim());
+            LorroFenSdkManager.Instance.InvokeCheckPayCallback(_customVal);
         }
         else
         {

@@ -18,7 +18,7 @@ public class LorroFenSdkManager
 	public static int INTERSECT_CUSTOM_ENDLEVEL = 5;	//结束游戏
 
     #region Instance
-    private static LorroFenSdkManager _instace = null;
+    private static LorroFenSdkManager _instance = null;
     ILorroFenSdk _curLorroFenSdk;
 
 	float _startTime;
@@ -33,7 +33,7 @@ public class LorroFenSdkManager
 
 	Action<int> _yunbufaidCallback; //视频失败回调
 
-    string evenType = string.Empty;//播放广告的界面类型
+    string eventType = string.Empty;//播放广告的界面类型
 
     private static readonly object _lock = new object();
 
@@ -41,18 +41,18 @@ public class LorroFenSdkManager
     {
         get
         {
-            if (_instace == null)
+            if (_instance == null)
             {
                 lock (_lock)
                 {
-                    if (_instace == null)
+                    if (_instance == null)
                     {
-                        _instace = new LorroFenSdkManager();
-                        _instace.Init();
+                        _instance = new LorroFenSdkManager();
+                        _instance.Init();
                     }
                 }
             }
-            return _instace;
+            return _instance;
         }
     }
     #endregion
@@ -95,12 +95,12 @@ public class LorroFenSdkManager
 	{
         if (type==1)
         {
-            CurLorroFenSdk.ADEvent(LorroFenSdk.AdType_VIDEO,evenType,LorroFenSdk.AD_FINISH);
+            CurLorroFenSdk.ADEvent(LorroFenSdk.AdType_VIDEO,eventType,LorroFenSdk.AD_FINISH);
         }
 
         if (type == 2)
         {
-            CurLorroFenSdk.ADEvent(LorroFenSdk.AdType_INTERSTITIAL, evenType, LorroFenSdk.AD_CLICK);
+            CurLorroFenSdk.ADEvent(LorroFenSdk.AdType_INTERSTITIAL, eventType, LorroFenSdk.AD_CLICK);
         }
 
 
@@ -203,7 +203,7 @@ public class LorroFenSdkManager
 	public void ShowLorroFenVideo(string pageType, bool state = false,Action<int> onFinish = null)
 	{
 		_lorrofenSuccCallback = onFinish;
-        evenType = pageType;
+        eventType = pageType;
         _curLorroFenSdk.ShowVideo(state, pageType);
 	}
 
@@ -216,7 +216,7 @@ public class LorroFenSdkManager
 		{
 			_lorrofenSuccCallback = succ;
             _yunbufaidCallback = fail;
-            evenType = pageType;
+            eventType = pageType;
             _curLorroFenSdk.ShowInterstitial(pageType, adtype, customVal);
 		}
 		else

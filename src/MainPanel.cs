@@ -18,7 +18,7 @@ public class MainPanel : MonoBehaviour {
     public GameObject challengeGo;
     public GameObject newBieBtn;
     public GameObject newBieLevel;
-    private bool istrue = false;
+    private bool _exitTipShown = false;
     private bool _shownDailyPanel;
 
     // Use this for initialization
@@ -110,23 +110,23 @@ public class MainPanel : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Back closes the level selector when it is shown. Otherwise the first press shows a
-            // toast and the next opens the exit dialog. istrue has no timeout, so that second
-            // press can come any time later.
+            // toast and the next opens the exit dialog. _exitTipShown has no timeout, so that
+            // second press can come any time later.
             if (_curAnimator.GetCurrentAnimatorStateInfo(0).IsName("MainPanel-LevelIn"))
             {
                 RefreshIcon();
                 _curAnimator.SetTrigger("HideLevel");
             }else
             {
-                if (istrue == false)
+                if (!_exitTipShown)
                 {
                     LorroFenAdManager.Instance.ShowToast("在按一次退出游戏");
-                    istrue = true;
+                    _exitTipShown = true;
                 }
-                else if (istrue == true)
+                else
                 {
                     LorroFenAdManager.Instance.ShowExit();
-                    istrue = false;
+                    _exitTipShown = false;
                 }
             }
 

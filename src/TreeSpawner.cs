@@ -45,12 +45,12 @@ public class TreeSpawner : MonoBehaviour {
 		// -7,-3.5,0,3.5 and 13,25.5,38,50.5.
 		for (int i = 0, cnt = ROW * COL; i < cnt; i++) {
 			
-			float z = this._xOffset.x + 14f / ROW * (i / COL);
-			float x = this._yOffset.x + 50f / COL * (i % COL);
+			float x = this._xOffset.x + 14f / ROW * (i / COL);
+			float z = this._yOffset.x + 50f / COL * (i % COL);
 
-			this._rightPositionTable.Add (new Vector3 (z, 0.65f, x));
+			this._rightPositionTable.Add (new Vector3 (x, 0.65f, z));
 
-			this._leftPositionTable.Add (new Vector3 (z, 0.65f, -x));
+			this._leftPositionTable.Add (new Vector3 (x, 0.65f, -z));
 		}
 
 		// Random.Range with ints excludes the max, so this yields minTreeCount to maxTreeCount-1.
@@ -146,18 +146,18 @@ public class TreeSpawner : MonoBehaviour {
 
 
 	Vector3 RandomRightPosition(float y){
-		float z = UnityEngine.Random.Range (this._xOffset.x, this._xOffset.y);
+		float x = UnityEngine.Random.Range (this._xOffset.x, this._xOffset.y);
 
-		float x = UnityEngine.Random.Range (this._yOffset.x, this._yOffset.y);
+		float z = UnityEngine.Random.Range (this._yOffset.x, this._yOffset.y);
 
-		return new Vector3 (z, y , x);
+		return new Vector3 (x, y , z);
 	}
 
 	Vector3 RandomLeftPosition(float y){
-		float z = UnityEngine.Random.Range (this._xOffset.x, this._xOffset.y);
+		float x = UnityEngine.Random.Range (this._xOffset.x, this._xOffset.y);
 
-		float x = UnityEngine.Random.Range (-this._yOffset.y, -this._yOffset.x);
+		float z = UnityEngine.Random.Range (-this._yOffset.y, -this._yOffset.x);
 		
-		return new Vector3 (z, y , x);
+		return new Vector3 (x, y , z);
 	}
 }
