@@ -36,7 +36,7 @@ public class BikeControlEx : MonoBehaviour
     private float _accel;
 
     private float _steer;
-    private float _steelRotationX;
+    private float _steerRotationX;
     public float maxSteerAngle = 30;
     public float maxTurn = 1.5f;
     public bool rotateHandleAroundZ;
@@ -114,7 +114,7 @@ public class BikeControlEx : MonoBehaviour
 
         _steerRotation = bikeSteer.localRotation;
         // Keeps the handlebar's original X tilt, so Update only turns it around Y or Z.
-        _steelRotationX = _steerRotation.eulerAngles.x;
+        _steerRotationX = _steerRotation.eulerAngles.x;
         LevelInfo lvInfo = LevelManager.instance.curLevel;
         if (lvInfo.sceneTime == SceneTime.Dusk  || lvInfo.sceneTime== SceneTime.Night)
         {
@@ -268,9 +268,9 @@ public class BikeControlEx : MonoBehaviour
             _trans.rotation = Quaternion.Euler(0, 0, -motorRotation*0.8f);
 		    handleRotateAmount = Mathf.Lerp(handleRotateAmount, steerAmount * 10, 10 * Time.deltaTime);
             if (rotateHandleAroundZ)
-                bikeSteer.localRotation = Quaternion.Euler(_steelRotationX, 0, handleRotateAmount);
+                bikeSteer.localRotation = Quaternion.Euler(_steerRotationX, 0, handleRotateAmount);
             else
-                bikeSteer.localRotation = Quaternion.Euler( _steelRotationX, handleRotateAmount,0);
+                bikeSteer.localRotation = Quaternion.Euler( _steerRotationX, handleRotateAmount,0);
 		}
     }
     private float steer2 = 0;
